@@ -38,9 +38,8 @@ namespace Franck.Shared
         public static int ReadInt(RegistryKey key, string valueName, int defaultValue)
         {
             object value = key == null ? null : key.GetValue(valueName);
-            if (value is int) return (int)value;
+            if (value is int number) return number;
 
-            int number;
             return int.TryParse(value as string, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? number : defaultValue;
         }
 

@@ -76,9 +76,8 @@ namespace Franck.Shared
             foreach (string line in versions.Split('\n'))
             {
                 string[] parts = line.Trim().Split('=');
-                DateTime date;
                 if (parts.Length == 2 && parts[0] == title
-                    && DateTime.TryParseExact(parts[1], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)
+                    && DateTime.TryParseExact(parts[1], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _)
                     && string.CompareOrdinal(parts[1], currentVersion) > 0)
                 {
                     return parts[1];
